@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The protected constructor stops other code from creating instances with new.
+/// </summary>
+public class MyManager : MySingleton<MyManager> {
+
+	public bool mySceneIsLoaded;
+
+	public string myGlobalVar = "whatever";
+
+	protected MyManager () {}
+}
