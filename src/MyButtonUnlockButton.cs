@@ -85,7 +85,7 @@ public class MyButtonUnlockButton :
    {
       // During preloading the alpha is forced to 1 and afterward to 0, skipping the fade.
       if (myGameManager.myGameStatus ==
-         MyGameManager.MyGameStatus.Preloading)
+         MyGameManager.MyGameStatus.PreloadingStart)
       {
          MyPreloadStart();
       }

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The protected constructor stops other code from creating instances with new.
 /// </summary>
-public class MyManager : MySingleton<MyManager> {
+public class MyManager : Singleton<MyManager> {
 
 	public bool mySceneIsLoaded;
 

@@ -145,7 +145,7 @@ namespace UnityEngine.UI
 
 		private void Update()
 		{
-			if ( myGameManager.myGameStatus == MyGameManager.MyGameStatus.Preloading )
+			if ( myGameManager.myGameStatus == MyGameManager.MyGameStatus.PreloadingStart )
 			{
 				MyPreloadStart();
 			}
