@@ -21,6 +21,9 @@ namespace UnityStandIn
 		public static readonly List<string> Output = new List<string>();
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
+
+		/// <summary>The scene's root objects, in order.</summary>
+		public static IReadOnlyList<GameObject> Roots => roots.ToList();
 		internal static bool loading;
 		static readonly Dictionary<string, Action> myScenes = new Dictionary<string, Action>();
 		static string myPendingScene;
