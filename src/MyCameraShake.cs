@@ -85,8 +85,10 @@ public class MyCameraShake :
       Camera.main.transform.position =
          originalCameraPosition;
 
-      // Throws if no listener is subscribed, leaving myIsShaking true so later shakes are ignored.
-      MyShakeEnded();
+      if (MyShakeEnded != null)
+      {
+         MyShakeEnded();
+      }
 
       myIsShaking = false;
    }

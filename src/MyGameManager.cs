@@ -460,7 +460,7 @@ public class MyGameManager : Singleton<MyGameManager> {
 		}
 
 		if (status == MyGameStatus.Directions) {
-
+			myAnimations_Directions.MyAnimateIn (animated);
 		}
 
 		if (status == MyGameStatus.Playing) {

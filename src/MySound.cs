@@ -33,6 +33,7 @@ public class MySound : MonoBehaviour {
 
 	public void MyButtonAction_Sound() {
 		mySoundIsOn = !mySoundIsOn;
+		PlayerPrefsX.SetBool("Sound", mySoundIsOn);
 		if (mySoundIsOn) {
 			// The click plays only when turning sound on, because MyPlaySound checks the new
 			// state.
