@@ -134,7 +134,7 @@ namespace UnityStandIn
 			myInvocations.Clear();
 			MovementEffects.Timing.Reset();
 			Time.frameCount = 0;
-			Time.time = 0;
+			Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
 			Time.timeScale = 1;
 			Input.touches.Clear();
 			Input.keysDown.Clear();
