@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -26,9 +27,10 @@ public static class MainScene
 		return g;
 	}
 
+	/// <summary>A UI object: a RectTransform of the given size at (x, y) in its parent.</summary>
 	static GameObject Panel(string name, Transform parent, float x, float y, float width, float height, params Type[] components)
 	{
-		GameObject g = Make(name, parent, components);
+		GameObject g = Make(name, parent, components.Append(typeof(RectTransform)).ToArray());
 		var rt = (RectTransform)g.transform;
 		rt.localPosition = new Vector3(x, y, 0);
 		rt.sizeDelta = new Vector2(width, height);
@@ -37,14 +39,14 @@ public static class MainScene
 
 	static Text Label(string name, Transform parent, float x, float y, string text = "")
 	{
-		Text label = Panel(name, parent, x, y, 600, 80, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+		Text label = Panel(name, parent, x, y, 600, 80, typeof(Text)).GetComponent<Text>();
 		label.text = text;
 		return label;
 	}
 
 	static GameObject Button(string name, Transform parent, float x, float y)
 	{
-		GameObject button = Panel(name, parent, x, y, 160, 100, typeof(RectTransform), typeof(Image), typeof(Button), typeof(MyButton));
+		GameObject button = Panel(name, parent, x, y, 160, 100, typeof(Image), typeof(Button), typeof(MyButton));
 		button.tag = "MyUI";
 		return button;
 	}
@@ -52,8 +54,8 @@ public static class MainScene
 	/// <summary>A screen with MyAnimations and one MyAnimate panel that comes in from the top.</summary>
 	static Transform Screen(string name, Transform canvas, out GameObject screen)
 	{
-		screen = Panel(name, canvas, 0, 0, 1080, 1920, typeof(RectTransform), typeof(MyAnimations));
-		GameObject panel = Panel(name + " Panel", screen.transform, 0, 0, 1080, 1920, typeof(RectTransform), typeof(MyAnimate));
+		screen = Panel(name, canvas, 0, 0, 1080, 1920, typeof(MyAnimations));
+		GameObject panel = Panel(name + " Panel", screen.transform, 0, 0, 1080, 1920, typeof(MyAnimate));
 		screen.GetComponent<MyAnimations>().myTop = panel;
 		return panel.transform;
 	}
@@ -94,7 +96,7 @@ public static class MainScene
 		MyCube cube = cubeObject.GetComponent<MyCube>();
 		BuildSpinner(cube, cubeObject.transform);
 
-		GameObject canvas = Panel("Canvas", null, 0, 0, 1080, 1920, typeof(RectTransform));
+		GameObject canvas = Panel("Canvas", null, 0, 0, 1080, 1920);
 		manager.myUI_Canvas = canvas;
 		Label("Loading", Screen("Preloading", canvas.transform, out manager.myUI_Preloading), 0, 0, "LOADING");
 
@@ -128,10 +130,10 @@ public static class MainScene
 		Transform playing = Screen("Playing", canvas.transform, out manager.myUI_Playing);
 		cube.myText_Spins = Label("Spins", playing, 0, 850);
 		cube.myText_RPM = Label("RPM", playing, 0, 770);
-		cube.myTimeObject = Panel("Time", playing, 0, 690, 600, 80, typeof(RectTransform));
+		cube.myTimeObject = Panel("Time", playing, 0, 690, 600, 80);
 		cube.myText_Time = Label("Time Left", cube.myTimeObject.transform, 0, 0);
-		cube.myRPM_Gauge = Panel("RPM Gauge", playing, 400, 850, 150, 150, typeof(RectTransform), typeof(Image));
-		cube.myRPM_Needle = Panel("RPM Needle", cube.myRPM_Gauge.transform, 0, 0, 10, 70, typeof(RectTransform), typeof(Image));
+		cube.myRPM_Gauge = Panel("RPM Gauge", playing, 400, 850, 150, 150, typeof(Image));
+		cube.myRPM_Needle = Panel("RPM Needle", cube.myRPM_Gauge.transform, 0, 0, 10, 70, typeof(Image));
 		Button("End Game", playing, -400, -850);
 		cube.myButton_Home = Button("Home", playing, -200, -850);
 		cube.myButton_Flip = Button("Flip", playing, 0, -850);
@@ -158,7 +160,7 @@ public static class MainScene
 		Label("Reward", reward, 0, 300, "+20 GEMS");
 		manager.myVideoRewardParticleSystem = Make("Video Reward Particles", reward, typeof(ParticleSystem));
 
-		manager.myTimeBonus = Panel("Time Bonus", canvas.transform, 0, 300, 600, 100, typeof(RectTransform));
+		manager.myTimeBonus = Panel("Time Bonus", canvas.transform, 0, 300, 600, 100);
 		Label("Time Bonus Text", manager.myTimeBonus.transform, 0, 0, "TIME BONUS +1 GEM");
 		manager.myTimeBonus_DiamondHit = Make("Diamond Hit", manager.myTimeBonus.transform, typeof(ParticleSystem));
 		manager.myTimeBonus.SetActive(false);
@@ -166,7 +168,7 @@ public static class MainScene
 
 	static Slider Slider(string name, Transform parent, float y, float value, Action<Slider> action)
 	{
-		GameObject sliderObject = Panel(name, parent, 0, y, 800, 60, typeof(RectTransform), typeof(Image), typeof(Slider));
+		GameObject sliderObject = Panel(name, parent, 0, y, 800, 60, typeof(Image), typeof(Slider));
 		sliderObject.tag = "MyUI";
 		Slider slider = sliderObject.GetComponent<Slider>();
 		slider.value = value;
@@ -233,15 +235,15 @@ public static class MainScene
 	/// <summary>The skin carousel with its players, the ball-choice prefab and the unlock buttons.</summary>
 	static void BuildCarousel(MyCube cube, Transform intro)
 	{
-		GameObject carousel = Panel("Carousel", intro, 0, -300, 360, 420, typeof(RectTransform), typeof(Image), typeof(MyHorizontalScrollSnap));
+		GameObject carousel = Panel("Carousel", intro, 0, -300, 360, 420, typeof(Image), typeof(MyHorizontalScrollSnap));
 		ScrollRect scrollRect = carousel.GetComponent<ScrollRect>();
 		scrollRect.vertical = false;
-		scrollRect.content = (RectTransform)Panel("Content", carousel.transform, 0, 0, 0, 0, typeof(RectTransform)).transform;
+		scrollRect.content = (RectTransform)Panel("Content", carousel.transform, 0, 0, 0, 0).transform;
 		scrollRect.content.anchorMin = Vector2.zero;
 		scrollRect.content.anchorMax = Vector2.one;
 		carousel.GetComponent<MyHorizontalScrollSnap>().myContent = scrollRect.content;
 
-		GameObject unlock = Panel("Unlock", intro, 0, -550, 300, 100, typeof(RectTransform), typeof(MyButtonUnlock), typeof(MyShake));
+		GameObject unlock = Panel("Unlock", intro, 0, -550, 300, 100, typeof(MyButtonUnlock), typeof(MyShake));
 		MyButtonUnlock buttons = unlock.GetComponent<MyButtonUnlock>();
 		buttons.myButtonGreen = UnlockButton("Unlock Green", unlock.transform, MyButtonUnlockButton.MyStatus.MyStatusGreen);
 		buttons.myButtonRed = UnlockButton("Unlock Red", unlock.transform, MyButtonUnlockButton.MyStatus.MyStatusRed);
@@ -251,10 +253,10 @@ public static class MainScene
 		players.GetComponent<MyPlayerManager>().myButtonUnlockObject = unlock;
 		cube.myScrollObject = players;
 
-		GameObject choice = Panel("Ball Choice", null, 0, 0, 300, 400, typeof(RectTransform), typeof(Image), typeof(MyBallChoice));
+		GameObject choice = Panel("Ball Choice", null, 0, 0, 300, 400, typeof(Image), typeof(MyBallChoice));
 		MyBallChoice ballChoice = choice.GetComponent<MyBallChoice>();
 		ballChoice.myContainer = Make("Container", choice.transform);
-		ballChoice.myLock = Panel("Lock", choice.transform, 0, 0, 100, 100, typeof(RectTransform), typeof(Image));
+		ballChoice.myLock = Panel("Lock", choice.transform, 0, 0, 100, 100, typeof(Image));
 		ballChoice.myTextCost = Label("Cost", ballChoice.myLock.transform, 0, -80);
 		ballChoice.myTextDescription = Label("Description", choice.transform, 0, -170);
 		choice.SetActive(false);
@@ -263,7 +265,7 @@ public static class MainScene
 
 	static GameObject UnlockButton(string name, Transform parent, MyButtonUnlockButton.MyStatus status)
 	{
-		GameObject button = Panel(name, parent, 0, 0, 300, 100, typeof(RectTransform), typeof(Button), typeof(Image), typeof(CanvasRenderer), typeof(MyButtonUnlockButton));
+		GameObject button = Panel(name, parent, 0, 0, 300, 100, typeof(Button), typeof(Image), typeof(CanvasRenderer), typeof(MyButtonUnlockButton));
 		button.tag = "MyUI";
 		button.GetComponent<MyButtonUnlockButton>().myStatus = status;
 		return button;

@@ -13,6 +13,10 @@ public class MyText : MonoBehaviour {
 	Text myText;
 	float myTimeLeft;
 
+	void Awake () {
+		myText = GetComponent<Text> ();
+	}
+
 	void Start () {
 		MySetAlpha (0f);
 	}
@@ -30,7 +34,6 @@ public class MyText : MonoBehaviour {
 	}
 
 	void MySetAlpha (float alpha) {
-		myText = GetComponent<Text> ();
 		myText.color = new Color (myText.color.r, myText.color.g, myText.color.b, alpha);
 	}
 }

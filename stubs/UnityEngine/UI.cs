@@ -46,7 +46,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public Font font;
 	}
 
 	public class Selectable : MonoBehaviour

@@ -388,14 +388,12 @@ namespace UnityStandIn
 			clone.name = source.name + "(Clone)";
 			clone.transform.localPosition = source.transform.position;
 			clone.transform.localRotation = source.transform.rotation;
-			foreach (Component c in ActiveComponents().Where(c => c.gameObject.transform.IsChildOf(clone.transform)).ToList())
+			foreach (Component c in Tree(clone, false).SelectMany(g => g.components.ToList()))
 			{
 				Awaken(c);
 			}
 			return (T)map[original];
 		}
-
-		static bool IsChildOf(this Transform t, Transform ancestor) => t == ancestor || (t.parent != null && t.parent.IsChildOf(ancestor));
 
 		static GameObject CloneObject(GameObject source, Dictionary<Object, Object> map)
 		{
