@@ -131,9 +131,9 @@ namespace UnityEngine
 				if (value != myEnabled)
 				{
 					myEnabled = value;
-					if (go.activeInHierarchy && awoken)
+					if (value && go.activeInHierarchy && awoken)
 					{
-						Host.Send(this, value ? "OnEnable" : "OnDisable");
+						Host.Send(this, "OnEnable");
 					}
 				}
 			}

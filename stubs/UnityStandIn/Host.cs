@@ -267,7 +267,7 @@ namespace UnityStandIn
 			}
 		}
 
-		/// <summary>Wakes and enables what has just become active, disables what has gone, and stops its coroutines.</summary>
+		/// <summary>Wakes and enables what has just become active; stops the coroutines of what has gone inactive.</summary>
 		internal static void ActiveChanged(GameObject g, bool wasActive)
 		{
 			bool isActive = g.activeInHierarchy;
@@ -288,13 +288,6 @@ namespace UnityStandIn
 			}
 			else
 			{
-				foreach (Component c in Tree(g, true).Where(o => o.activeSelf).SelectMany(o => o.components.ToList()))
-				{
-					if (c is Behaviour b && b.awoken && b.enabled)
-					{
-						Send(b, "OnDisable");
-					}
-				}
 				myRoutines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
 			}
 		}
