@@ -428,7 +428,7 @@ public class MyGameManager : Singleton<MyGameManager> {
 	}
 
 	/// <summary>
-	/// Clears queued input, then animates out every screen except video reward and directions, and
+	/// Clears queued input, then animates out every screen except video reward, and
 	/// animates the target screen in. Listeners are told last with the final status.
 	/// </summary>
 	public void MyChangeStatus (MyGameStatus status, bool animated) {
@@ -449,6 +449,7 @@ public class MyGameManager : Singleton<MyGameManager> {
 		myAnimations_Playing.MyAnimateOut ();
 		myAnimations_Died.MyAnimateOut ();
 		myAnimations_GameOver.MyAnimateOut ();
+		myAnimations_Directions.MyAnimateOut ();
 
 		if (status == MyGameStatus.Intro) {
 			myUI_VideoReward.SetActive (false);

@@ -29,6 +29,9 @@ public class MySound : MonoBehaviour {
 		if (PlayerPrefs.HasKey("Sound")) {
 			mySoundIsOn = PlayerPrefsX.GetBool("Sound");
 		}
+		if (!mySoundIsOn) {
+			myButtonSoundOnOff.GetComponent<Image>().overrideSprite = mySpriteOff;
+		}
 	}
 
 	public void MyButtonAction_Sound() {

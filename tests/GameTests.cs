@@ -183,6 +183,7 @@ public class GameTests : SceneTest
 		Assert.False(click.isPlaying);
 
 		Restart();
+		Assert.Same(Manager.mySound.mySpriteOff, Manager.mySound.myButtonSoundOnOff.GetComponent<Image>().overrideSprite);
 		Run("click GameManager MyButtonAction_Retry");
 		Assert.False(Manager.mySound.myAudioButton.isPlaying);
 		Run("click GameManager MyButtonAction_Sound");
@@ -230,8 +231,9 @@ public class GameTests : SceneTest
 		Assert.Equal(Status.Directions, Manager.myGameStatus);
 		Assert.True(Manager.myAnimations_Directions.myTop.activeInHierarchy);
 
-		Run("click GameManager MyButtonAction_Retry");
+		Run("click GameManager MyButtonAction_Retry", "frames 60");
 		Assert.Equal(Status.Intro, Manager.myGameStatus);
+		Assert.False(Manager.myAnimations_Directions.myTop.activeInHierarchy);
 		Run("click GameManager MyButtonAction_Play", "click GameManager MyButtonAction_Continue");
 		Assert.Equal(Status.Playing, Manager.myGameStatus);
 		Run("click GameManager MyButtonAction_Home");
@@ -250,7 +252,7 @@ public class GameTests : SceneTest
 		Manager.myScore = 42;
 		Run("click GameManager MyButtonAction_Share", "click GameManager MyButtonAction_Rate",
 			"click GameManager MyButtonAction_Facebook", "click GameManager MyButtonAction_Twitter", "click GameManager MyButtonAction_Leaderboard");
-		string store = "https://play.google.com/store/apps/details?id=com.velsavo.fidgetspinner";
+		string store = "https://play.google.com/store/apps/details?id=" + Manager.GetComponent<MyAppSpecific>().myAppNumber;
 		string[] lines = Host.Output.TakeLast(5).ToArray();
 		Assert.StartsWith("OpenURL: https://twitter.com/intent/tweet?text=I%20got%2042%20spins%20in%20", lines[0]);
 		Assert.EndsWith(System.Uri.EscapeDataString(store), lines[0]);
