@@ -27,6 +27,7 @@ public class AssetGPULoader : MonoBehaviour {
 		pos += new Vector3(0, 0.5f, 0);
 		activeCamera.transform.position = pos;
 		activeCamera.transform.LookAt(obj.transform.position);
+		activeCamera.targetTexture = _rt;
 		activeCamera.Render();
 		RenderTexture.active = _rt;
 		// Clears the camera's target after this one render.

@@ -437,6 +437,9 @@ public class ComponentTests : SceneTest
 		Assert.Equal(1, target.timesRendered);
 		Assert.Null(camera.targetTexture);
 		Assert.Null(RenderTexture.active);
+
+		UnityEngine.Object.FindObjectOfType<AssetGPULoader>().PreLoadObject(obj);
+		Assert.Equal(2, target.timesRendered);
 	}
 
 	[Fact]
