@@ -444,6 +444,8 @@ public class MyCube : Singleton<MyCube>
 		myTimeBeforeStart = 0.27f;
 		MySetVolumeForRPM();
 		myGameManager.mySound.MyPlaySound(myGameManager.mySound.myAudioSpinnerStart);
+		// Set before the wait so Update does not start the loop sound over the start sound.
+		myAudioIsPlaying = true;
 
 		while (myTimeBeforeStart > 0)
 		{
@@ -451,8 +453,6 @@ public class MyCube : Singleton<MyCube>
 			yield return 0f;
 		}
 
-		// Set before the loop sound starts so Update does not start it a second time.
-		myAudioIsPlaying = true;
 		myGameManager.mySound.MyPlaySound(myGameManager.mySound.myAudioSpinnerGoing);
 	}
 

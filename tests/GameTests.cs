@@ -93,7 +93,10 @@ public class GameTests : SceneTest
 
 		Run("frames 30", "swipe 140 1360 940 1360 10");
 		Assert.True(Cube.myRotationSpeed < 0);
+		Assert.True(Manager.mySound.myAudioSpinnerStart.isPlaying);
+		Assert.False(Manager.mySound.myAudioSpinnerGoing.isPlaying);
 		Run("frames 60");
+		Assert.True(Manager.mySound.myAudioSpinnerGoing.isPlaying);
 		Assert.StartsWith("SPINS ", Cube.myText_Spins.text);
 		Assert.True(Cube.myRPM > 0);
 		Assert.True(Cube.myRPM_Needle.transform.localEulerAngles.z > 0);
