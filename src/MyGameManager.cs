@@ -525,7 +525,6 @@ public class MyGameManager : Singleton<MyGameManager> {
 		// At most one queued location is handled per frame.
 		MyInput.MyLocation myLocation = myInput.MyGetAndClearFirstQueueItem ();
 		if (myGameStatus != MyGameStatus.ShowingAd &&
-			myGameStatus != MyGameStatus.ShowingVideoReward &&
 			myLocation != MyInput.MyLocation.None) {
 			
 			bool touchUp = myInput.MyInputIsAnywhere_TouchUp (myLocation);

@@ -178,7 +178,7 @@ public class MyInput : MonoBehaviour
 			return MyCheckFor_MouseOrTouch( touchPosition , wasAButton , myTouchUp , myTouchDown , myTouchMoved );
 		}
 		// Cache the most recent sensed touch/mouse location
-		return MyCheckFor_MouseOrTouch( myTouchPosition , false , false , false , false );
+		return MyCheckFor_MouseOrTouch( myTouchPosition + new Vector2( Screen.width / 2f , Screen.height / 2f ) , false , false , false , false );
 	}
 
 	private MyLocation MyCheckFor_MouseOrTouch( Vector2 touchPosition , bool wasJustAButton , bool touchUp , bool touchDown , bool moved )
@@ -238,7 +238,7 @@ public class MyInput : MonoBehaviour
 
 			// None stays set in the result, so the queue check in MyUpdate never sees None alone
 			// and pure moves are queued too.
-			foundLocation = MyGetInputLocationWithLocation_TouchDown( touchPosition );
+			foundLocation = touchUp ? MyGetInputLocationWithLocation_TouchUp( touchPosition ) : MyGetInputLocationWithLocation_TouchDown( touchPosition );
 		}
 		myPreviousPosition = myTouchPosition;
 		return foundLocation;

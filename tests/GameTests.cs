@@ -302,6 +302,8 @@ public class GameTests : SceneTest
 
 		Run("click GameManager MyAdmob_GetVideoReward 1");
 		Assert.Equal(40, Manager.myDiamondsCollected);
+		Run("frames 1", "tap 540 300");
+		Assert.Equal(Status.Intro, Manager.myGameStatus);
 	}
 
 	[Fact]

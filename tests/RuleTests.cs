@@ -19,8 +19,9 @@ public class RuleTests : SceneTest
 		Run("swipe 140 110 100 1500 10");
 		Assert.Equal(0, Cube.myRotationSpeed);
 
-		Run("swipe 100 300 100 1500 10");
+		Run("swipe 100 300 100 1500 10", "frames 3");
 		Assert.NotEqual(0, Cube.myRotationSpeed);
+		Assert.Equal(new Vector2(-440, 540), Manager.myInput.myTouchPosition);
 	}
 
 	[Fact]
