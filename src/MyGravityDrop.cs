@@ -57,9 +57,9 @@ public class MyGravityDrop : MonoBehaviour
 			}
 			float initialVelocity = 0f;
 			float acceleration = 5f;
-			// Moves down by 5·t² each frame, with t the time since the fall began, so speed keeps
-			// increasing; e.g. t=1 s drops 5 units in that frame.
-			mass -= initialVelocity * myDropTime + acceleration * (float)System.Math.Pow( myDropTime , 2 );
+			// Moves down at 5·t² units a second, with t the time since the fall began, so speed keeps
+			// increasing; e.g. at t=1 s it falls 5 units a second.
+			mass -= ( initialVelocity * myDropTime + acceleration * (float)System.Math.Pow( myDropTime , 2 ) ) * Time.deltaTime;
 			myDropTime += (float)Time.deltaTime;
 			Vector3 position = myGameObject.transform.position;
 			position.y += mass;

@@ -247,6 +247,21 @@ public class ComponentTests : SceneTest
 		drop.MyReset();
 		drop.MyUpdate();
 		Assert.Equal(heights[39], drop.transform.position.y);
+
+		float FallInOneSecond(float timeScale)
+		{
+			Time.timeScale = timeScale;
+			drop.MyReset();
+			drop.transform.position = Vector3.zero;
+			drop.MyShouldDropAfterTime(0, false);
+			for (int i = 0; i < 60 / timeScale; i++)
+			{
+				Host.Frame();
+				drop.MyUpdate();
+			}
+			return -drop.transform.position.y;
+		}
+		Assert.InRange(FallInOneSecond(1) / FallInOneSecond(0.5f), 0.95f, 1.05f);
 	}
 
 	[Fact]
