@@ -7,7 +7,6 @@ public class MyPulsate : MonoBehaviour {
 	void Update () {
 		float duration = 1.5f;
 		float pingPong = Mathf.PingPong(Time.time, duration) / duration;
-		pingPong = 1.0f;
 		// Maps 0 to 1 onto a scale of 1 to 1.2.
 		float factor = Mathf.Lerp(1.0f, 1.2f, pingPong);
 		transform.localScale = new Vector3(factor, factor, factor);

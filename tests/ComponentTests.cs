@@ -504,9 +504,12 @@ public class ComponentTests : SceneTest
 
 		Text text = Child("Pulsing", null, Vector3.zero, typeof(Text), typeof(MyPulsate)).GetComponent<Text>();
 		text.color = new Color(1, 0, 0, 0);
-		Host.Frame(2);
-		Assert.Equal(Vector3.one * 1.2f, text.transform.localScale);
-		Assert.Equal(new Color(1, 0, 0, 1), text.color);
+		Host.Frame(15);
+		Assert.Equal(1.1f, text.transform.localScale.x, 3);
+		Assert.Equal(0.5f, text.color.a, 3);
+		Host.Frame(45);
+		Assert.Equal(1.2f, text.transform.localScale.x, 3);
+		Assert.Equal(1, text.color.a, 3);
 
 		Assert.Equal(Color.HSVToRGB(0, 245 / 255f, 225 / 255f), new MyPlayerInfo("Red", null, MyPlayerInfo.MyColor.Red).MyColorForColor());
 		Assert.Equal(Color.HSVToRGB(350 / 360f, 220 / 255f, 1), new MyPlayerInfo("Glow Pink", null, MyPlayerInfo.MyColor.Glow_Pink).MyColorForColor());
