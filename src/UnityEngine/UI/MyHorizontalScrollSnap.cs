@@ -71,13 +71,12 @@ namespace UnityEngine.UI
 			// normalized position in turn.
 			for ( int i = 0 ; i < myNumberOfScreens ; ++i )
 			{
-				// With a single page this divides by zero.
-				myScrollRect.horizontalNormalizedPosition = (float)i / ( myNumberOfScreens - 1 );
+				myScrollRect.horizontalNormalizedPosition = (float)i / Mathf.Max( 1 , myNumberOfScreens - 1 );
 				myPositions.Add( myContent.localPosition );
 			}
 			float a = (float)0;
 			// Returns the view to the first page after the positions are sampled.
-			myScrollRect.horizontalNormalizedPosition = a / ( myNumberOfScreens - 1 );
+			myScrollRect.horizontalNormalizedPosition = a / Mathf.Max( 1 , myNumberOfScreens - 1 );
 		}
 
 		private void MyGetTouchedObject()
