@@ -173,7 +173,8 @@ public class MyAnimate :
       Button
          b = gameObject.GetComponent<Button>();
 
-      if (b)
+      // An Out has just disabled the object, which blocks its clicks and can run no coroutine.
+      if (b && gameObject.activeInHierarchy)
       {
          // Blocks clicks for 0.25 s after each call.
          b.interactable = false;
